@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using xBrainLab.Security.Cryptography;
 
 using Newtonsoft.Json;
+using ZenvoTro.Helpers;
 using ZenvoTro.Model;
 
 namespace ZenvoTro.ApiCalls
@@ -15,7 +16,7 @@ namespace ZenvoTro.ApiCalls
 	{
 		public async Task<bool> Subscribe(string email, string firstName )
 		{
-			string uri = "https://us14.api.mailchimp.com/3.0/lists/YOUR_LIST_ID/members";
+			string uri = Settings.MailchimpListMembersUrl;
 			string json = "{\"email_address\":\""+email + "\",\"status\":\"subscribed\",\"merge_fields\":{\"FNAME\":\""+ firstName + "\"}}";
 			var response = await Post(uri, json);
 			if (response.Status == HttpStatusCode.OK && !String.IsNullOrEmpty(response.Content))
@@ -30,7 +31,7 @@ namespace ZenvoTro.ApiCalls
 			FatResponse response = new FatResponse();
 			List<WeeklySchedule> schedule = new List<WeeklySchedule>();
 			string tblSchedule = "WeeklySchedule"; 
-			string uri = string.Format("http://www.dietsite.example/api.php/{0}/{1}", tblSchedule, code);
+			string uri = string.Format("{0}/{1}/{2}", Settings.DietSiteApiBase, tblSchedule, code);
 			response = await Get(uri);
 			if (!response.HasError  && response.Content != null)
 			{
@@ -66,6 +67,8 @@ namespace ZenvoTro.ApiCalls
 			}
 			catch (WebException webException)
 			{
+				response.HasError = true;
+				response.Errors.Add(webException.Message);
 				if (webException.Response != null)
 				{
 					using (var httpResponse = (HttpWebResponse) webException.Response)
@@ -118,6 +121,8 @@ namespace ZenvoTro.ApiCalls
 				}
 
 			} catch (WebException webException) {
+				response.HasError = true;
+				response.Errors.Add (webException.Message);
 				if (webException.Response != null) {
 					var httpResponse = (HttpWebResponse)webException.Response;
 					response.Status = httpResponse.StatusCode;

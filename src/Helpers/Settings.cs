@@ -90,6 +90,24 @@ namespace ZenvoTro.Helpers
             }
         }
 
+        public static string MailchimpListMembersUrl
+        {
+            get { return AppSettings.GetValueOrDefault("MailchimpListMembersUrl", "https://us14.api.mailchimp.com/3.0/lists/YOUR_LIST_ID/members"); }
+            set
+            {
+                AppSettings.AddOrUpdateValue("MailchimpListMembersUrl", value);
+            }
+        }
+
+        public static string DietSiteApiBase
+        {
+            get { return AppSettings.GetValueOrDefault("DietSiteApiBase", "http://www.dietsite.example/api.php"); }
+            set
+            {
+                AppSettings.AddOrUpdateValue("DietSiteApiBase", value);
+            }
+        }
+
         /// <summary>
         /// Deserialize throws on text that is not valid XML for T, including an empty string.
         /// </summary>

@@ -1,0 +1,21 @@
+using System;
+using Xamarin.Forms;
+
+namespace ZenvoTro.Pages
+{
+    public partial class LetsGetStarted : ContentPage
+    {
+        public LetsGetStarted()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Setup subscribes with ContentPage as the sender type, so the message is sent as one.
+        /// </summary>
+        void ButtonClicked(object sender, EventArgs e)
+        {
+            MessagingCenter.Send<ContentPage>(this, "GetStarted");
+        }
+    }
+}
