@@ -39,6 +39,8 @@ namespace ZenvoTro.Tests
             Assert.True(await service.Subscribe("ann@example.com", "Ann"));
             Assert.False(await service.Subscribe("Ann@Example.com", "Ann"));
             Assert.False(await service.Subscribe("ann.example.com", "Ann"));
+            Assert.True(await service.Subscribe("zoë@example.com", "Zoë"));
+            Assert.True(await service.Subscribe("zoé@example.com", "Zoé"));
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace ZenvoTro.ApiCalls
 		public async Task<bool> Subscribe(string email, string firstName )
 		{
 			string uri = Settings.MailchimpListMembersUrl;
-			string json = "{\"email_address\":\""+email + "\",\"status\":\"subscribed\",\"merge_fields\":{\"FNAME\":\""+ firstName + "\"}}";
+			string json = JsonConvert.SerializeObject(new { email_address = email, status = "subscribed", merge_fields = new { FNAME = firstName } });
 			var response = await Post(uri, json);
 			if (response.Status == HttpStatusCode.OK && !String.IsNullOrEmpty(response.Content))
 				return true;
@@ -106,7 +106,7 @@ namespace ZenvoTro.ApiCalls
 			try {
 				using (var requestStream = await Task<Stream>.Factory.FromAsync (request.BeginGetRequestStream, 
 					                           request.EndGetRequestStream, null)) {
-					var bytes = Encoding.ASCII.GetBytes (data);
+					var bytes = Encoding.UTF8.GetBytes (data);
 					await requestStream.WriteAsync (bytes, 0, bytes.Length);
 				}
 
