@@ -40,13 +40,13 @@ namespace ZenvoTro.Pages {
 
             dataSource.Add(anEnduranceCourse);
             
-            PurchaseItem anBuildDiet = new PurchaseItem();
-            anBuildDiet.Description = "Build Muscle";
-            anBuildDiet.Image = "muscle.png";
-            anBuildDiet.Url = "http://www.ketoshop.example/product/3-simple-steps-to-building-muscle/";
-            anBuildDiet.TargetType = typeof(GenericWebView);
+            PurchaseItem aBuildMuscleCourse = new PurchaseItem();
+            aBuildMuscleCourse.Description = "Build Muscle";
+            aBuildMuscleCourse.Image = "muscle.png";
+            aBuildMuscleCourse.Url = "http://www.ketoshop.example/product/3-simple-steps-to-building-muscle/";
+            aBuildMuscleCourse.TargetType = typeof(GenericWebView);
 
-            dataSource.Add(anBuildDiet);
+            dataSource.Add(aBuildMuscleCourse);
             
             this.PurchaseListView.ItemsSource = dataSource;
         }
@@ -55,12 +55,12 @@ namespace ZenvoTro.Pages {
         /// Clearing SelectedItem re-raises ItemSelected with null, so the null check keeps that
         /// second event from navigating.
         /// </summary>
-        public void SelectedCell(object sender, System.EventArgs e) {
-            if ((this.PurchaseListView.SelectedItem != null)) {
-                PurchaseItem item = ((PurchaseItem)(this.PurchaseListView.SelectedItem));
+        public void SelectedCell(object sender, EventArgs e) {
+            if (this.PurchaseListView.SelectedItem != null) {
+                PurchaseItem item = (PurchaseItem)this.PurchaseListView.SelectedItem;
                 // Creates the page by reflection with Url as the only constructor argument; a type
                 // lacking that constructor throws at tap time, not at build.
-                this.Navigation.PushAsync(((Page)(Activator.CreateInstance(item.TargetType, item.Url))));
+                this.Navigation.PushAsync((Page)Activator.CreateInstance(item.TargetType, item.Url));
                 // Deselecting lets the same row be tapped again; otherwise ItemSelected would not
                 // fire for a repeat tap.
                 this.PurchaseListView.SelectedItem = null;
