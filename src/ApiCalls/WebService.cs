@@ -28,11 +28,10 @@ namespace ZenvoTro.ApiCalls
 
 		public async Task<List<WeeklySchedule>> GetWeeklySchedules(string code)
 		{
-			FatResponse response = new FatResponse();
 			List<WeeklySchedule> schedule = new List<WeeklySchedule>();
 			string tblSchedule = "WeeklySchedule"; 
 			string uri = string.Format("{0}/{1}/{2}", Settings.DietSiteApiBase, tblSchedule, code);
-			response = await Get(uri);
+			FatResponse response = await Get(uri);
 			if (!response.HasError  && response.Content != null)
 			{
 				if (response.Content.Length > 0)
@@ -59,7 +58,7 @@ namespace ZenvoTro.ApiCalls
 					response.Status = httpResponse.StatusCode;
 
 					var httpResponseStream = httpResponse.GetResponseStream();
-					using (var reader = new System.IO.StreamReader(httpResponseStream))
+					using (var reader = new StreamReader(httpResponseStream))
 					{
 						response.Content = await reader.ReadToEndAsync();
 					}
@@ -76,7 +75,7 @@ namespace ZenvoTro.ApiCalls
 						response.Status = httpResponse.StatusCode;
 
 						var httpResponseStream = webException.Response.GetResponseStream();
-						using (var reader = new System.IO.StreamReader(httpResponseStream))
+						using (var reader = new StreamReader(httpResponseStream))
 						{
 							response.Content = await reader.ReadToEndAsync();
 						}
@@ -84,7 +83,7 @@ namespace ZenvoTro.ApiCalls
 				}
 				else
 				{
-					response.Status = System.Net.HttpStatusCode.BadRequest;
+					response.Status = HttpStatusCode.BadRequest;
 					return response;
 				}
 
@@ -115,7 +114,7 @@ namespace ZenvoTro.ApiCalls
 				response.Status = httpResponse.StatusCode;
 
 				var httpResponseStream = httpResponse.GetResponseStream();
-				using (var reader = new System.IO.StreamReader(httpResponseStream))
+				using (var reader = new StreamReader(httpResponseStream))
 				{
 					response.Content = await reader.ReadToEndAsync();
 				}
@@ -155,7 +154,7 @@ namespace ZenvoTro.ApiCalls
 			string apiKey = "YOUR_MAILCHIMP_API_KEY";
 			string id = "YOUR_API_USER";
 			string appEmailPassword = String.Format ("{0}:{1}", id, apiKey);
-			return Convert.ToBase64String (System.Text.Encoding.UTF8.GetBytes(appEmailPassword));
+			return Convert.ToBase64String (Encoding.UTF8.GetBytes(appEmailPassword));
 		}
 	}
 }
