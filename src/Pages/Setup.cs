@@ -41,7 +41,7 @@ namespace ZenvoTro.Pages
             MessagingCenter.Subscribe<ContentPage>(_letsGetStarted, "GetStarted", (sender) =>
             {
                 // Assumes Application.Current is this app's App class; the cast throws otherwise.
-                var app = ((App)Xamarin.Forms.Application.Current);
+                var app = (App)Application.Current;
                 app.StartApp();
             });
 
